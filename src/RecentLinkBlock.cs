@@ -114,9 +114,9 @@ namespace Artech.TemplateEngine
 		
 		public virtual void RenderCode (TextWriter writer)
 		{
-            // True unless the backLink attribute is exactly "Enabled"; the comparison is
+            // True unless the backLink attribute is exactly "Disabled"; the comparison is
             // case-sensitive, unlike the two flags below.
-            bool enableBackLink = Global.AttributeValue(Node,"backLink")!="Enabled";
+            bool enableBackLink = Global.AttributeValue(Node,"backLink")!="Disabled";
             // ToLower makes "True" and "TRUE" count as set; any other value, including empty,
             // counts as false.
             bool backLinkReset = Global.AttributeValue(Node, "backLinkReset").ToLower() == "true";

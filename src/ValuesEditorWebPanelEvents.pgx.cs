@@ -4,9 +4,9 @@ using System.Collections;
 using System.Xml;
 
 
-using SyriVia.Patterns.PXTools.Helper;
-using SyriVia.Patterns.PXOAV;
-using SyriVia.Patterns.PXOAV.Helpers;
+using PuntoExe.Patterns.PXTools.Helper;
+using PuntoExe.Patterns.PXOAV;
+using PuntoExe.Patterns.PXOAV.Helpers;
 
 
 namespace Artech.TemplateEngine

@@ -1,0 +1,34 @@
+// Stand-in for the host IDE's SDK (Artech.Helper): the table of a template's properties.
+using System;
+using System.Collections.Generic;
+
+namespace Artech.Helper
+{
+	public class PropertySpec
+	{
+		public PropertySpec(string name, Type type, string category, string description)
+		{
+			Name = name;
+			Type = type;
+		}
+
+		public string Name { get; }
+		public Type Type { get; }
+	}
+
+	public class PropertyTable
+	{
+		private Dictionary<string, object> m_Values = new Dictionary<string, object>();
+
+		public List<PropertySpec> Properties { get; } = new List<PropertySpec>();
+
+		/// <summary>
+		/// The value set under the name, or null for a name never set.
+		/// </summary>
+		public object this[string name]
+		{
+			get { return m_Values.TryGetValue(name, out object value) ? value : null; }
+			set { m_Values[name] = value; }
+		}
+	}
+}

@@ -213,7 +213,7 @@ namespace Artech.TemplateEngine
 
                             // Skips self-assignments, where the mapped attribute is the definition
                             // key itself.
-                            if (trnEdtKey != trnDefKey) {
+                            if (trnEdtKey.Name != trnDefKey.Name) {
                                 Write(writer, "	");
                                 Write(writer, "&" + trnDefKey.Name + " = &" + trnEdtKey.Name);
                                 Write(writer, "\r\n");

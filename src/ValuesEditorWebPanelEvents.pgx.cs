@@ -980,13 +980,14 @@ namespace Artech.TemplateEngine
 
 				// Defaults apply only when nothing was stored and the record has no saved values.
 				// A dynamic checkbox takes the per-value default flag, while a plain checkbox is
-				// checked when the attribute default equals the selected code.
+				// checked when the attribute default equals the selected code. The flag is read from
+				// the allowed values, whichever way the record's values reference them.
 				Write(writer, "&CheckValue = False\r\n\t\t\t\t&Find       = Boolean.True\r\n\t\t\tWhen None\r\n\t\t\t\t&CheckValue = False\r\n\t\t\t\t&Find       = Boolean.False\r\n\t\t\tEndFor\r\n\t\tEndFor\r\n\tEndIf\r\n\tIf &Find = Boolean.False .AND. &Default = Boolean.True\r\n\t\tIf &OAVAttributeControlType = ControlType.DynamicCheckBox\r\n\t\t\tFor Each\r\n");
 				if(myInstance.AttributeReferenceAsSubtype)
 				{
 					Write(writer, "\t\t\t\t");
 
-					Write(writer, "Where "+GlobalOAVConfig.Config.SystemSubtypeAttribute("OAVAttributeId",ValuesWRIAttributes)+" "+"= &OAVAttributeId\r\n\t\t\t\tWhere "+GlobalOAVConfig.Config.SystemSubtypeAttribute("OAVAttributeValueCode",ValuesWRIAttributes)+" "+"= &OAVCtlChkValueSelectedCode\r\n");
+					Write(writer, "Where "+GlobalOAVConfig.Config.SystemAttribute("OAVAttributeId")+" "+"= &OAVAttributeId\r\n\t\t\t\tWhere "+GlobalOAVConfig.Config.SystemAttribute("OAVAttributeValueCode")+" "+"= &OAVCtlChkValueSelectedCode\r\n");
 				}
 				else
 				{
@@ -1088,7 +1089,7 @@ namespace Artech.TemplateEngine
 				// skipping read-only rows, and stores it in the session as XML. Errors block
 				// saving only when called from Enter (&CheckValues true). On the keep path, an
 				// invalid value is still kept so the user's input is not lost.
-				Write(writer, "EndIf\r\n\t\t\t\tcall(&DynamicCallReferenceName ,&OAVAttributeId ,&OAVAttributeValueCode ,&OAVValidationResult)\r\n\t\t\t\t\tIf &OAVValidationResult.Ok = Boolean.False\r\n\t\t\t\t\t\t&Error = Boolean.True\r\n\t\t\t\t\t\t&OAVAttributeErrorMessage = &OAVValidationResult.ErrorMessage\r\n\t\t\t\t\tEndIf\r\n\t\t\t\tEndIf\r\n\t\t\t\t&OAVEditorValue.ErrorMessage = &OAVAttributeErrorMessage\r\n\t\t\t\t&OAVEditorValues.Add(&OAVEditorValue)\r\n\t\t\t\tIf &Error = Boolean.True\r\n\t\t\t\t\tIf &CheckValues = Boolean.True\r\n\t\t\t\t\t\t&Errors = Boolean.True\r\n\t\t\t\t\tElse\r\n\t\t\t\t\t\t&OAVEditorValue.ErrorMessage = \"\"\r\n\t\t\t\t\tEndif\r\n\t\t\t\tEndIf\r\n\t\t\tEndFor\r\n\t\tEndIf\r\n\tEndFor\r\n\t&OAVEditorValuesString = &OAVEditorValues.ToXml()\r\n\tPPEXE_AcSUV02.Call(&Pgmname ,\"EditorValues\" ,&OAVEditorValuesString)\r\nEndSub\r\n\r\nSub 'Get Edit Character Value Code'\r\n\tFor Each\r\n\t\tWhere "+GlobalOAVConfig.Config.SystemAttribute("OAVAttributeId")+" "+"= &OAVAttributeId\r\n\t\tIf "+GlobalOAVConfig.Config.SystemAttribute("OAVAttributePicture")+" "+"= '@!'\r\n\t\t\tDo Case\r\n");
+				Write(writer, "EndIf\r\n\t\t\t\tcall(&DynamicCallReferenceName ,&OAVAttributeId ,&OAVEditorValue.OAVAttributeValueCode ,&OAVValidationResult)\r\n\t\t\t\t\tIf &OAVValidationResult.Ok = Boolean.False\r\n\t\t\t\t\t\t&Error = Boolean.True\r\n\t\t\t\t\t\t&OAVAttributeErrorMessage = &OAVValidationResult.ErrorMessage\r\n\t\t\t\t\tEndIf\r\n\t\t\t\tEndIf\r\n\t\t\t\t&OAVEditorValue.ErrorMessage = &OAVAttributeErrorMessage\r\n\t\t\t\t&OAVEditorValues.Add(&OAVEditorValue)\r\n\t\t\t\tIf &Error = Boolean.True\r\n\t\t\t\t\tIf &CheckValues = Boolean.True\r\n\t\t\t\t\t\t&Errors = Boolean.True\r\n\t\t\t\t\tElse\r\n\t\t\t\t\t\t&OAVEditorValue.ErrorMessage = \"\"\r\n\t\t\t\t\tEndif\r\n\t\t\t\tEndIf\r\n\t\t\tEndFor\r\n\t\tEndIf\r\n\tEndFor\r\n\t&OAVEditorValuesString = &OAVEditorValues.ToXml()\r\n\tPPEXE_AcSUV02.Call(&Pgmname ,\"EditorValues\" ,&OAVEditorValuesString)\r\nEndSub\r\n\r\nSub 'Get Edit Character Value Code'\r\n\tFor Each\r\n\t\tWhere "+GlobalOAVConfig.Config.SystemAttribute("OAVAttributeId")+" "+"= &OAVAttributeId\r\n\t\tIf "+GlobalOAVConfig.Config.SystemAttribute("OAVAttributePicture")+" "+"= '@!'\r\n\t\t\tDo Case\r\n");
 				StringLength = StringLengthSaveWindow.Split(';');
 				foreach(string sLength in StringLength)
 				{

@@ -153,16 +153,6 @@ namespace Artech.Genexus.Common.Parts
 		{
 			return Name.GetHashCode();
 		}
-
-		public static bool operator ==(TransactionAttribute left, TransactionAttribute right)
-		{
-			return Equals(left, right);
-		}
-
-		public static bool operator !=(TransactionAttribute left, TransactionAttribute right)
-		{
-			return !Equals(left, right);
-		}
 	}
 
 	/// <summary>

@@ -61,6 +61,7 @@ namespace OAVTemplates.Tests
 			Assert.Contains("\t\t\t\t&CompanyId = EmpTypeDefCompanyId\n", output);
 			Assert.Contains("PEmpConfirm.Call(&CompanyId, &EmployeeId)", output);
 			Assert.Contains("call(PEmpAddMemo ,&CompanyId, &EmployeeId ,&EmpTypeDefId ,OAVAttributeId ,&OAVAttributeValueMemo ,&EmployeeTypeId)", output);
+			Assert.Contains("call(&DynamicCallReferenceName ,&OAVAttributeId ,&OAVEditorValue.OAVAttributeValueCode ,&OAVValidationResult)", output);
 		}
 
 		[Fact]
@@ -110,6 +111,7 @@ namespace OAVTemplates.Tests
 			Assert.Contains("\t\t\t\t\tWhere EmpWRIOAVAttributeId = &OAVAttributeId\n", output);
 			Assert.Contains("\t\t\t\t\tWhere EmpWORIOAVAttributeId = &OAVAttributeId\n", output);
 			Assert.Contains("Defined By EmpWRIOAVAttributeValueCode", output);
+			Assert.Contains("\t\t\tFor Each\n\t\t\t\tWhere OAVAttributeId = &OAVAttributeId\n\t\t\t\tWhere OAVAttributeValueCode = &OAVCtlChkValueSelectedCode\n\t\t\t\t&CheckValue = OAVAttributeValueDefault\n", output);
 			Assert.DoesNotContain("EmpWRIId", output);
 
 			output = Render(Host.Definition().Set(Host.Editor, "hasDefinitionId", "false"));

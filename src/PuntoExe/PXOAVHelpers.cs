@@ -126,7 +126,7 @@ namespace PuntoExe.Patterns.PXOAV.Helpers
 		{
 			if (definition == null)
 				return "";
-			return "," + AttributesString(definition.ParentTransaction.Structure.Root.PrimaryKey, ", ", "&");
+			return "," + ParmTrnKeysAsVariables(definition.ParentTransaction);
 		}
 	}
 

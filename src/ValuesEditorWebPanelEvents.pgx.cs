@@ -59,7 +59,7 @@ namespace Artech.TemplateEngine
 
 		protected Template m_RecentLinkBlock;
 		protected Template m_ReferenceBlock;
-		protected Template m_DefintionFindTrnKeysBlock;
+		protected Template m_DefinitionFindTrnKeysBlock;
 
 		/// <summary>
 		/// Each instance starts with a table holding Object, Part, Instance and Element. The typed
@@ -123,11 +123,11 @@ namespace Artech.TemplateEngine
 		}
 
 		/// <summary>
-		/// Compiles the DefintionFindTrnKeysBlock.
+		/// Compiles the DefinitionFindTrnKeysBlock.
 		/// </summary>
-		private void CompileDefintionFindTrnKeysBlock()
+		private void CompileDefinitionFindTrnKeysBlock()
 		{
-			m_DefintionFindTrnKeysBlock = new DefinitionFindTrnKeysBlock();
+			m_DefinitionFindTrnKeysBlock = new DefinitionFindTrnKeysBlock();
 		}
 
 		public virtual void RenderCode(TextWriter writer)
@@ -349,13 +349,13 @@ namespace Artech.TemplateEngine
 				// default values and never reads the session string.
 				Write(writer, "&IsModified = Boolean.False\r\n\t&IsModified.Visible = 0\r\n");
 
-				CompileDefintionFindTrnKeysBlock();
-				if (m_DefintionFindTrnKeysBlock != null)
+				CompileDefinitionFindTrnKeysBlock();
+				if (m_DefinitionFindTrnKeysBlock != null)
 				{
-					m_DefintionFindTrnKeysBlock.SetProperty("IndentLevel", IndentLevel);
-					m_DefintionFindTrnKeysBlock.SetProperty("Instance", Instance);
-					m_DefintionFindTrnKeysBlock.SetProperty("Element", Element);
-					m_DefintionFindTrnKeysBlock.Render(Response, ref m_NewLinePending);
+					m_DefinitionFindTrnKeysBlock.SetProperty("IndentLevel", IndentLevel);
+					m_DefinitionFindTrnKeysBlock.SetProperty("Instance", Instance);
+					m_DefinitionFindTrnKeysBlock.SetProperty("Element", Element);
+					m_DefinitionFindTrnKeysBlock.Render(Response, ref m_NewLinePending);
 				}
 
 				Write(writer, "\t");

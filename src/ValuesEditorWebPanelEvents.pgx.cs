@@ -626,9 +626,9 @@ namespace Artech.TemplateEngine
 				{
 					// The last element of the ascending list becomes "Otherwise", so a numeric
 					// attribute larger than every listed length/decimal pair falls into the widest
-					// control. The cast to object makes this a reference comparison against the
-					// list's final element, not a value comparison.
-					if((object)myNumericLength != Numerics[Numerics.Count-1])
+					// control. This is a reference comparison against the list's final element, not
+					// a value comparison.
+					if(myNumericLength != Numerics[Numerics.Count-1])
 					{
 						Write(writer, "\t\t\t\t\t\t\t\t   ");
 
@@ -1143,7 +1143,7 @@ namespace Artech.TemplateEngine
 				Numerics = NumericLengths.DecimalLengthAscending();
 				foreach(NumericLength myNumericLength in Numerics)
 				{
-					if((object)myNumericLength != Numerics[Numerics.Count-1])
+					if(myNumericLength != Numerics[Numerics.Count-1])
 					{
 						Write(writer, "\t\t   ");
 

@@ -463,10 +463,10 @@ namespace Artech.TemplateEngine
 				// reading the column prefixed with the definition prefix.
 				foreach (AttributeElement Attribute in p.KeyAttributes)
 				{
-					string SourceIdAttribute = DefinitionPrefix + Attribute.NameName;
+					string SourceIdAttribute = DefinitionPrefix + Attribute.Name;
 					
 					Write(writer, "\t\t\t\t");
-					Write(writer, "&" + Attribute.NameName + " " + "= " + SourceIdAttribute + "\r\n");
+					Write(writer, "&" + Attribute.Name + " " + "= " + SourceIdAttribute + "\r\n");
 				}
 
 				Write(writer, "\t\t\t\t");

@@ -167,10 +167,10 @@ namespace PuntoExe.Patterns.PXOAV
 	{
 		internal AttributeElement(XmlNode node)
 		{
-			NameName = Global.AttributeValue(node, "name");
+			Name = Global.AttributeValue(node, "name");
 		}
 
-		public string NameName { get; }
+		public string Name { get; }
 	}
 
 	/// <summary>
